@@ -7,7 +7,7 @@ public class ParticlePool : MonoBehaviour
 
     public ParticleSystem victory;
 
-    private int busySparks;
+    private int busySparks, nextSpark;
 
     private void Start()
     {
@@ -19,10 +19,11 @@ public class ParticlePool : MonoBehaviour
         // When every spark is busy the request is dropped rather than reusing one still playing.
         if(busySparks < sparks.Length)
         {
-            // Sparks are taken from the front of the array by count, so the next call reuses the
-            // slot freed most recently.
-            sparks[busySparks].transform.position = worldPosition;
-            sparks[busySparks].Play();
+            // Sparks are taken in turn, and each is busy for the same time, so the next in turn is
+            // the one freed longest ago.
+            sparks[nextSpark].transform.position = worldPosition;
+            sparks[nextSpark].Play();
+            nextSpark = (nextSpark + 1) % sparks.Length;
             busySparks++;
             StartCoroutine(DeactivateSpark());
         }
