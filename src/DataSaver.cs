@@ -78,20 +78,20 @@ public class DataSaver : MonoBehaviour
 	    playerSaveData = new NewPlayerSaveData();
 
 	    string oldFilePath = Saver.GetFilePath(oldFileName, PathType.PersistentDataPath);
-	    // A file under the old name is read into the player once, then deleted, so the migration
-	    // runs only on the first launch after it appears. The rate record starts fresh because the
-	    // old format has no rate field.
+	    // A file under the old name is read into the player once, written to the new save, then
+	    // deleted, so the migration runs only on the first launch after it appears. The rate record
+	    // starts fresh because the old format has no rate field.
 	    if (File.Exists(oldFilePath))
 	    {
 		    // Load
 		    PlayerSaveData ataData = Saver.Load<PlayerSaveData>(oldFileName,PathType.PersistentDataPath);
 		    MultiplayerParams.Instance.LoadLocalPlayer(ataData);
 
+		    rate = new RateManager(DateTime.UtcNow, false, false);
+		    SavePlayerData(ref MultiplayerParams.Instance.localPlayer);
+
 		    Debug.Log("Deleting Old DataSave...");
 		    File.Delete(oldFilePath);
-
-
-		    rate = new RateManager(DateTime.UtcNow, false, false);
 	    }
 	    else
 	    {

@@ -23,6 +23,8 @@ public class OpenSobreScript : MonoBehaviour
 
     private bool isTransSetup = false;
 
+    private Coroutine autoOpen;
+
     private void OnEnable()
     {
         // Start position and rotation are captured only on the first enable, so later enables
@@ -44,7 +46,7 @@ public class OpenSobreScript : MonoBehaviour
 
         // Each enable starts a fresh auto-open that fires StepUp for steps 0, 1 and 2 after six
         // seconds if the player has not tapped.
-        StartCoroutine(AutoOpen());
+        autoOpen = StartCoroutine(AutoOpen());
     }
 
     public void StepUp(int clickedStep)
@@ -63,9 +65,8 @@ public class OpenSobreScript : MonoBehaviour
                 TopPart.GetComponent<Animation>().Play();
                 TopBarAnimator.SetTrigger("Sobre");
                 TutFinger.gameObject.SetActive(false);
-                // StopCoroutine is handed a new enumerator from AutoOpen, not the running one
-                // started in OnEnable.
-                StopCoroutine(AutoOpen());
+                // The auto-open started in OnEnable is stopped once the pack is open.
+                StopCoroutine(autoOpen);
 
                 if (MultiplayerParams.Instance.IsFirstSession())
                 {

@@ -89,6 +89,7 @@ public class GameTests : IDisposable
         Player.GetAllChapas(out List<int> chapas);
         Assert.Equal(new[] { 2, 0, 0, 1 }, chapas);
         Assert.True(s.rateButton.activeInHierarchy);
+        Assert.Contains("\"Old\"", File.ReadAllText(SaveFile("gamesave")));
     }
 
     [Fact]
