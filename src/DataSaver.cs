@@ -84,8 +84,8 @@ public class DataSaver : MonoBehaviour
 	    if (File.Exists(oldFilePath))
 	    {
 		    // Load
-		    PlayerSaveData ataData = Saver.Load<PlayerSaveData>(oldFileName,PathType.PersistentDataPath);
-		    MultiplayerParams.Instance.LoadLocalPlayer(ataData);
+		    PlayerSaveData oldData = Saver.Load<PlayerSaveData>(oldFileName,PathType.PersistentDataPath);
+		    MultiplayerParams.Instance.LoadLocalPlayer(oldData);
 
 		    rate = new RateManager(DateTime.UtcNow, false, false);
 		    SavePlayerData(ref MultiplayerParams.Instance.localPlayer);
@@ -300,8 +300,7 @@ public class NewPlayerSaveData
 
     public override string ToString()
     {
-        string str = "Money: " + money;
-        return str;
+        return "Money: " + money;
     }
 
 	public void SetListaChapas(List<int> listachapas)
@@ -380,8 +379,7 @@ public class PlayerSaveData
 
     public override string ToString()
     {
-        string str = "Last day: " + lastDay;
-        return str;
+        return "Last day: " + lastDay;
     }
 
 	public void SetListaChapas(List<int> listachapas)
