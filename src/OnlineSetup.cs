@@ -52,12 +52,12 @@ public class OnlineSetup : MonoBehaviour
         costText.text = cost.ToString("N0");
         goalsText.text = goals + " Goals";
         wins = 0;
-        // wins - wins / reqVictories * reqVictories is wins modulo reqVictories, e.g. 7 wins with
-        // 3 required shows "1/3". A reqVictories of zero throws DivideByZeroException here.
-        reqVictoriesText.text = (wins - wins / reqVictories * reqVictories) + "/" + reqVictories;
+        // Wins count modulo reqVictories, e.g. 7 wins with 3 required shows "1/3". A reqVictories
+        // of zero throws DivideByZeroException here.
+        reqVictoriesText.text = (wins % reqVictories) + "/" + reqVictories;
         // The float cast keeps the fill fractional: 1 of 3 gives 0.333 rather than 0 from integer
         // division.
-        progressFiller.fillAmount = (float)(wins - wins / reqVictories * reqVictories) / (float)reqVictories;
+        progressFiller.fillAmount = (float)(wins % reqVictories) / reqVictories;
     } 
 
     public void ClickMode()
